@@ -1,0 +1,82 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+using Ease = DG.Tweening.Ease;
+
+namespace Level3
+{
+	/// <summary>
+	/// Opening story scene; the main animation is posed and frozen until the story starts.
+	/// </summary>
+	public class LevelStartStory : LevelStoryBase {
+
+		protected override void Awake ()
+		{
+			base.Awake();
+			// Animation "45" is set on track 0 with looping off, and timeScale 0 holds it on its
+			// first frame.
+			mainSkAnimation.state.SetAnimation(0,"45",false);
+			mainSkAnimation.timeScale = 0f;
+		}
+
+		protected override void Start ()
+		{
+			base.Start();
+		}
+
+		public override void StartStory ()
+		{
+			base.StartStory ();
+			// The 0.2 second delay lets the base story setup finish before the dialogue starts.
+			StartCoroutine(DelayCall(0.2f,StartAnimation));
+		}
+
+		protected override void ReadData ()
+		{
+			base.ReadData ();
+		}
+
+		protected override void OnInteraction (SpriteTouch touch)
+		{
+			base.OnInteraction (touch);
+		}
+
+		void StartAnimation()
+		{
+			ShowArmature();
+		}
+
+		void ShowArmature()
+		{
+		
+			StartCoroutine(StartDialogue());
+		}
+			
+		protected override IEnumerator StartDialogue ()
+		{
+			return base.StartDialogue();
+		}
+
+		protected override void CheckRoleAnimation (SoundTimeLinePlayer.TimeLineData data)
+		{
+			base.CheckRoleAnimation (data);
+		}
+
+		public override void Skip ()
+		{
+			base.Skip ();
+		}
+
+		public override void SkipAll ()
+		{
+			base.SkipAll ();
+		}
+
+		protected override void OnStoryFinish ()
+		{
+			base.OnStoryFinish ();
+			// The scene object is destroyed after the base finish logic runs.
+			Destroy(gameObject);
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace Level4 {
+	public class LevelPageManager : GamePageManager {
+
+		public static LevelPageManager Instance;
+
+		[Space]
+		public GameUIController uiController;
+		public GameViewController gameViewController;
+
+
+		protected override void Awake ()
+		{
+			base.Awake();
+			Instance = this;
+			uiController  = baseGameUIController.GetComponent<GameUIController>();
+			gameViewController = baseGameViewController.GetComponent<GameViewController>();
+		}
+
+		protected override void Init ()
+		{
+
+		}
+
+		protected override int GetLevelIndex()
+		{
+			string s = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Namespace;
+			int n = int.Parse(s.Substring(s.Length - 1, 1));
+			return n;
+		}
+
+		protected override void PreLoadComplete ()
+		{
+
+			base.PreLoadComplete();
+		}
+
+		protected override void OnLoadingRemoved ()
+		{
+			base.OnLoadingRemoved ();
+			StartGame ();
+		}
+
+		public void StartGame()
+		{
+			BlockLayer.Show("BlockLayer2");
+			gameViewController.gameObject.SetActive(true);
+			gameViewController.OnPreloaded+=()=>{
+				BlockLayer.Remove();
+				uiController.StartCoroutine(uiController.ShowUI());
+				gameViewController.StartGame();
+			};
+			gameViewController.StartPreLoad();
+		}
+
+		protected override void OnUnlockContents ()
+		{
+			uiController.UnlockToolsAndDecoras ();
+		}
+	}
+}

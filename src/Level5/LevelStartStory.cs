@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using DG.Tweening;
+using UnityEngine;
+
+namespace Level5
+{
+	/// <summary>
+	/// Level 5 opening story; it removes itself when finished.
+	/// </summary>
+	public class LevelStartStory : LevelStoryBase
+	{
+		protected override void Start()
+		{
+			base.Start();
+		}
+
+		public override void StartStory()
+		{
+			base.StartStory();
+			base.StartCoroutine(base.DelayCall(0.2f, new Action(this.StartAnimation)));
+		}
+
+		protected override void ReadData()
+		{
+			base.ReadData();
+		}
+
+		protected override void OnInteraction(SpriteTouch touch)
+		{
+			base.OnInteraction(touch);
+		}
+
+		private void StartAnimation()
+		{
+			this.ShowArmature();
+		}
+
+		private void ShowArmature()
+		{
+			base.StartCoroutine(this.StartDialogue());
+		}
+
+		protected override IEnumerator StartDialogue()
+		{
+			return base.StartDialogue();
+		}
+
+		protected override void CheckRoleAnimation(SoundTimeLinePlayer.TimeLineData data)
+		{
+			base.CheckRoleAnimation(data);
+		}
+
+		public override void Skip()
+		{
+			base.Skip();
+		}
+
+		public override void SkipAll()
+		{
+			base.SkipAll();
+		}
+
+		protected override void OnStoryFinish()
+		{
+			base.OnStoryFinish();
+			// Destroyed after the base finish logic runs.
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+}
