@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Bone2D;
-using Media;
 using UnityEngine;
 
 public class MapPageViewController : MonoBehaviour

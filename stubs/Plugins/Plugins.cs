@@ -14,7 +14,7 @@ namespace Plugins
 
         public void ShowAd(int adId) { Show("ad " + adId); }
 
-        public void ShowInterstitialWithLoading() { Show("interstitial"); }
+        public void ShowInterstitialWithLoading() { Show("Interstitial"); }
 
         /// <summary>Shows an ad of the given kind; it closes on the next frame.</summary>
         public void Show(string kind)

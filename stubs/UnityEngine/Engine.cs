@@ -159,7 +159,8 @@ namespace UnityEngine
             reset?.Invoke();
         }
 
-        internal static IEnumerable<GameObject> SceneObjects()
+        /// <summary>Every object of the scene (DontDestroyOnLoad ones included), parents before children.</summary>
+        public static IEnumerable<GameObject> SceneObjects()
         {
             foreach (GameObject root in roots.ToArray())
                 foreach (GameObject go in Walk(root.transform))
@@ -259,8 +260,10 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.m_Children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in go.m_Components.ToArray()) DestroyNow(c);
                 go.m_Destroyed = true;
+                foreach (Component c in go.m_Components.ToArray())
+                    if (!(c is Transform)) DestroyNow(c);
+                go.transform.m_Destroyed = true;
                 if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
                 roots.Remove(go);
                 return;
