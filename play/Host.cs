@@ -1,0 +1,115 @@
+// What the start does for a user: finds scene objects by name or path, taps and drags the
+// pointer, calls methods and sets fields on scene components, shows a popup, prints the tree.
+// It reaches scene objects only.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Host
+{
+    /// <summary>An object by name or path, active ones first.</summary>
+    public static GameObject Find(string nameOrPath)
+    {
+        GameObject found = GameObject.Find(nameOrPath);
+        if (found) return found;
+        string[] parts = nameOrPath.Split('/');
+        found = Engine.SceneObjects().FirstOrDefault(go => go.name == parts[parts.Length - 1] && PathMatches(go.transform, parts));
+        if (!found) throw new ArgumentException("no object named " + nameOrPath);
+        return found;
+    }
+
+    static bool PathMatches(Transform t, string[] parts)
+    {
+        for (int i = parts.Length - 2; i >= 0; i--)
+        {
+            t = t.parent;
+            if (t == null || t.name != parts[i]) return false;
+        }
+        return true;
+    }
+
+    public static Vector3 Position(string nameOrPath) => Find(nameOrPath).transform.position;
+
+    public static void Tap(Vector3 position)
+    {
+        Input.SetPointer(position, true);
+        Engine.Step();
+        Input.SetPointer(position, false);
+        Engine.Step();
+    }
+
+    /// <summary>Presses at from, moves to to over ten frames, holds there hold seconds, releases.</summary>
+    public static void Drag(Vector3 from, Vector3 to, float hold = 0f)
+    {
+        Input.SetPointer(from, true);
+        Engine.Step();
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.SetPointer(Vector3.LerpUnclamped(from, to, i / 10f), true);
+            Engine.Step();
+        }
+        Engine.Run(hold);
+        Input.SetPointer(to, false);
+        Engine.Step();
+    }
+
+    static Component Component(string objectName, string typeName)
+    {
+        Component c = Find(objectName).GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == typeName || x.GetType().FullName == typeName);
+        if (!c) throw new ArgumentException(objectName + " has no " + typeName);
+        return c;
+    }
+
+    static object Convert(string text, Type type)
+    {
+        if (type == typeof(string)) return text;
+        if (type.IsEnum) return Enum.Parse(type, text);
+        if (type == typeof(GameObject)) return Find(text);
+        if (typeof(Component).IsAssignableFrom(type)) return Find(text).GetComponent(type);
+        return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    public static object Call(string objectName, string typeName, string methodName, string[] args)
+    {
+        Component c = Component(objectName, typeName);
+        MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(x => x.Name == methodName && !x.IsGenericMethodDefinition && x.GetParameters().Length == args.Length);
+        if (m == null) throw new ArgumentException(typeName + " has no " + methodName + " taking " + args.Length + " arguments");
+        object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        object result = m.Invoke(c, values);
+        if (result is System.Collections.IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+        return result;
+    }
+
+    public static void Set(string objectName, string typeName, string memberName, string value)
+    {
+        Component c = Component(objectName, typeName);
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        FieldInfo f = c.GetType().GetField(memberName, flags);
+        if (f != null) { f.SetValue(c, Convert(value, f.FieldType)); return; }
+        PropertyInfo p = c.GetType().GetProperty(memberName, flags);
+        if (p == null) throw new ArgumentException(typeName + " has no " + memberName);
+        p.SetValue(c, Convert(value, p.PropertyType));
+    }
+
+    /// <summary>Shows a popup by its type and prefab name, as BasePopUp.Show does for the game.</summary>
+    public static void Popup(string typeName, string prefabName)
+    {
+        Type type = typeof(BasePopUp).Assembly.GetTypes().First(t => t.Name == typeName && typeof(BasePopUp).IsAssignableFrom(t));
+        typeof(BasePopUp).GetMethod("Show").MakeGenericMethod(type).Invoke(null, new object[] { prefabName, null });
+    }
+
+    public static void Tree(Transform root)
+    {
+        if (root != null) { Print(root, 0); return; }
+        foreach (GameObject go in Engine.SceneObjects().Where(g => g.transform.parent == null)) Print(go.transform, 0);
+    }
+
+    static void Print(Transform t, int depth)
+    {
+        string comps = string.Join(",", t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
+        Console.WriteLine(new string(' ', depth * 2) + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + " " + t.position + (comps.Length > 0 ? " [" + comps + "]" : ""));
+        foreach (Transform child in t) Print(child, depth + 1);
+    }
+}
