@@ -8,6 +8,25 @@ using UnityEngine;
 
 public static class Host
 {
+    /// <summary>Runs one command of the start (see Program).</summary>
+    public static void Command(params string[] w)
+    {
+        switch (w[0])
+        {
+            case "wait": Engine.Run(float.Parse(w[1])); break;
+            case "tap": Tap(Position(w[1])); break;
+            case "drag": Drag(Position(w[1]), Position(w[2]), w.Length > 3 ? float.Parse(w[3]) : 0f); break;
+            case "call":
+                object result = Call(w[1], w[2], w[3], w.Skip(4).ToArray());
+                if (result != null) Console.WriteLine("=> " + result);
+                break;
+            case "set": Set(w[1], w[2], w[3], w[4]); break;
+            case "popup": Popup(w[1], w[2]); break;
+            case "tree": Tree(w.Length > 1 ? Find(w[1]).transform : null); break;
+            default: Console.WriteLine("error: unknown command " + w[0]); break;
+        }
+    }
+
     /// <summary>An object by name or path, active ones first.</summary>
     public static GameObject Find(string nameOrPath)
     {
@@ -29,7 +48,13 @@ public static class Host
         return true;
     }
 
-    public static Vector3 Position(string nameOrPath) => Find(nameOrPath).transform.position;
+    /// <summary>Where an object (name or path) is, or the point "x,y" itself.</summary>
+    public static Vector3 Position(string nameOrPath)
+    {
+        string[] xy = nameOrPath.Split(',');
+        if (xy.Length == 2 && float.TryParse(xy[0], out float x) && float.TryParse(xy[1], out float y)) return new Vector3(x, y, 0f);
+        return Find(nameOrPath).transform.position;
+    }
 
     public static void Tap(Vector3 position)
     {

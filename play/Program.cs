@@ -30,24 +30,9 @@ static class Program
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
             if (words[0] == "quit") break;
-            try { Command(words); }
+            try { Host.Command(words); }
             catch (Exception e) { Console.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e).Message); }
         }
         return 0;
-    }
-
-    static void Command(string[] w)
-    {
-        switch (w[0])
-        {
-            case "wait": Engine.Run(float.Parse(w[1])); break;
-            case "tap": Host.Tap(Host.Position(w[1])); break;
-            case "drag": Host.Drag(Host.Position(w[1]), Host.Position(w[2]), w.Length > 3 ? float.Parse(w[3]) : 0f); break;
-            case "call": Console.WriteLine("=> " + Host.Call(w[1], w[2], w[3], w.Skip(4).ToArray())); break;
-            case "set": Host.Set(w[1], w[2], w[3], w[4]); break;
-            case "popup": Host.Popup(w[1], w[2]); break;
-            case "tree": Host.Tree(w.Length > 1 ? Host.Find(w[1]).transform : null); break;
-            default: Console.WriteLine("error: unknown command " + w[0]); break;
-        }
     }
 }

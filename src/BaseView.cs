@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Base of the views and UI controllers: preload with its OnPreloaded event, and the shared show,
 /// hide, jump and shake animations. Setup records a transform's rest scale and position; a hidden
-/// plain transform is scaled to zero, a hidden jump transform waits below the screen.
+/// plain transform is scaled to zero, a hidden jump transform waits below the screen and rises
+/// to its rest place when shown.
 /// </summary>
 public class BaseView : MonoBehaviour
 {
@@ -52,7 +53,7 @@ public class BaseView : MonoBehaviour
     {
         if (!m_RestPositions.TryGetValue(t, out Vector3 position))
         {
-            position = m_RestPositions[t] = t.position;
+            position = m_RestPositions[t] = t.localPosition;
         }
         return position;
     }
@@ -81,7 +82,7 @@ public class BaseView : MonoBehaviour
             m_RestScales[t] = t.localScale;
         }
         Vector3 rest = RestPosition(t);
-        t.position = show ? rest : rest + Vector3.down * OffScreen;
+        t.localPosition = show ? rest : rest + Vector3.down * OffScreen;
     }
 
     static Tween Done(Tween tween, Action callback)
@@ -134,7 +135,7 @@ public class BaseView : MonoBehaviour
     }
 
     /// <summary>
-    /// Jumps in from below the screen to the rest position at the rest scale.
+    /// Rises from below the screen to the rest position at the rest scale.
     /// </summary>
     public static Tween ShowJumpTransform<T>(T target, Action callback = null, bool sound = false) where T : Component
     {
@@ -142,13 +143,13 @@ public class BaseView : MonoBehaviour
         t.gameObject.SetActive(true);
         Vector3 rest = RestPosition(t);
         t.DOKill(false);
-        t.position = rest + Vector3.down * OffScreen;
+        t.localPosition = rest + Vector3.down * OffScreen;
         t.localScale = RestScale(t);
         if (sound)
         {
             AudioManager.Instance.PlaySoundEffect("UI/show");
         }
-        return Done(t.DOJump(rest, 1f, 1, 0.6f), callback);
+        return Done(t.DOLocalMove(rest, 0.6f).SetEase(Ease.OutBack), callback);
     }
 
     public static Tween HideJumpTransform<T>(T target, Action callback = null, bool sound = false) where T : Component
@@ -159,7 +160,7 @@ public class BaseView : MonoBehaviour
         {
             AudioManager.Instance.PlaySoundEffect("UI/hide");
         }
-        return Done(t.DOJump(rest + Vector3.down * OffScreen, 1f, 1, 0.5f), callback);
+        return Done(t.DOLocalMove(rest + Vector3.down * OffScreen, 0.5f).SetEase(Ease.InBack), callback);
     }
 
     public static Tween PlayShakeAnimation(Transform t)

@@ -83,9 +83,9 @@ public class ChooseColorPopupConrtoller : BasePopUp
     {
         base.OnClose();
 
-        // A colour is confirmed only for an index above 0, so closing with the initial -1 sends no
+        // A clicked colour (index 0 or more) is confirmed; closing with the initial -1 sends no
         // event.
-        if (nowClickIndex > 0)
+        if (nowClickIndex >= 0)
         {
             if (OnColorConfirm != null)
                 OnColorConfirm(nowClickIndex);

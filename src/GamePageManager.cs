@@ -128,10 +128,12 @@ public abstract class GamePageManager : BasePageManager
     protected override void PreLoadComplete()
     {
         base.PreLoadComplete();
-        // Listeners are added only after preload, but OnDestroy removes them regardless; Init runs
-        // after they are registered so it may raise these events.
+        // Listeners (and the ad handlers) are added only after preload, but OnDestroy removes them
+        // regardless; Init runs after they are registered so it may raise these events.
         Messenger.AddListener("event_unlock_content", OnUnlockContents);
         Messenger.AddListener("event_unlock_level", OnUnlockLevels);
+        PluginManager.Instance.OnAdsShowHandler += OnAdsShowHandler;
+        PluginManager.Instance.OnAdsRemoveHandler += OnAdsRemoveHandler;
 
         Init();
         RemoveLoading();

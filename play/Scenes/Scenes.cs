@@ -10,6 +10,12 @@ public static partial class Scenes
     static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>
     {
         { "MapPage", MapPage },
+        { "Level2", Level2 },
+        { "Level3", Level3 },
+        { "Level4", Level4 },
+        { "Level5", Level5 },
+        { "Level6", Level6 },
+        { "Editor", Editor },
     };
 
     public static void RegisterAll()

@@ -14,6 +14,11 @@ namespace Level5
 
 		public void ShowStory(Action callBack)
 		{
+			base.StartCoroutine(base.DelayCallBack(0.1f, delegate
+			{
+				this.story.OnStoryEnd += callBack;
+				this.story.StartStory();
+			}));
 		}
 
 		protected override void PreLoadComplete()
@@ -90,5 +95,8 @@ namespace Level5
 		{
 			base.OnGameDone();
 		}
+
+		[Space]
+		public LevelStartStory story;
 	}
 }

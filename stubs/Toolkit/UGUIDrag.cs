@@ -29,7 +29,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     {
         transform.DOKill(true);
         m_BackPosition = transform.position;
-        m_Offset = transform.position - (Vector3)eventData.position;
+        m_Offset = transform.position - (Vector3)eventData.pressPosition;
         OnDragStartAction?.Invoke(this);
     }
 

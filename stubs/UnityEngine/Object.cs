@@ -1,6 +1,7 @@
 // Stand-in for Unity's object model: Object, GameObject, Component, Behaviour, MonoBehaviour.
 // A destroyed object compares equal to null, lifecycle methods are called by name, and
-// Instantiate copies a whole tree, re-pointing references inside it. Not Unity itself.
+// Instantiate copies a whole tree, re-pointing references inside it (an instantiated prefab is
+// logged). Not Unity itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,7 +51,7 @@ namespace UnityEngine
             GameObject copy = Engine.Clone(source, map);
             copy.name = source.name + "(Clone)";
             if (parent) copy.transform.SetParent(parent, false);
-            Engine.Write("instantiate: " + copy.name);
+            if (source.m_IsAsset) Engine.Write("instantiate: " + copy.name);
             Engine.Attach(copy);
             return (T)map[original];
         }
