@@ -20,6 +20,12 @@ public abstract class GameTest
         Engine.Step();
     }
 
+    /// <summary>Runs commands of the start, one a line ("wait 2", "drag A B", ...).</summary>
+    protected static void Run(params string[] lines)
+    {
+        foreach (string line in lines) Host.Command(line.Split(' '));
+    }
+
     protected static void Tap(string name) => Host.Tap(Host.Position(name));
 
     protected static void Drag(string name, string target, float hold = 0f) => Host.Drag(Host.Position(name), Host.Position(target), hold);
