@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Plugins;
 using UnityEngine;
 
@@ -12,7 +13,8 @@ public class UnlockManager
     const string AllContentProduct = "all_content";
     const string FullVersionProduct = "full_version";
 
-    UnlockManager()
+    [ModuleInitializer]
+    internal static void ListenToStore()
     {
         AppStore.OnPurchased += (productId) => { Messenger.DispatchEvent("event_unlock_content"); };
     }
