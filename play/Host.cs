@@ -8,9 +8,12 @@ using UnityEngine;
 
 public static class Host
 {
-    /// <summary>Runs one command of the start (see Program).</summary>
+    /// <summary>Runs one command of the start (see Program). While a level waits behind its scene
+    /// lock, only the pointer, wait and tree commands run, so nothing but a purchase passes it.</summary>
     public static void Command(params string[] w)
     {
+        if ((w[0] == "call" || w[0] == "set" || w[0] == "popup") && UnityEngine.Object.FindObjectOfType<ScenLockedController>())
+            throw new InvalidOperationException("the level is locked");
         switch (w[0])
         {
             case "wait": Engine.Run(float.Parse(w[1])); break;
