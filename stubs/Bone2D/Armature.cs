@@ -36,7 +36,7 @@ namespace Bone2D
         void Update()
         {
             Animator anim = animator;
-            if (m_OnComplete == null || anim.currentState != m_Playing || anim.stateTime < anim.GetLength(m_Playing)) return;
+            if (m_OnComplete == null || anim.currentState != m_Playing || anim.stateTime < anim.clipLength) return;
             Action callback = m_OnComplete;
             m_OnComplete = null;
             callback();

@@ -58,16 +58,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plays one state at a time; a clip lasts its set length (1 s by default) at speed 1.</summary>
+    /// <summary>Plays one state at a time; a clip lasts clipLength seconds at speed 1.</summary>
     public class Animator : Behaviour
     {
-        [SerializeField] Dictionary<string, float> m_Lengths = new Dictionary<string, float>();
+        public float clipLength = 1f;
         public float speed = 1f;
         public string currentState { get; private set; }
         public float stateTime { get; private set; }
-
-        public void SetLength(string state, float seconds) { m_Lengths[state] = seconds; }
-        public float GetLength(string state) => m_Lengths.TryGetValue(state, out float v) ? v : 1f;
 
         public void Play(string stateName)
         {
@@ -203,7 +200,6 @@ namespace UnityEngine
         static bool s_Held, s_PrevHeld, s_NextHeld;
 
         public static Vector3 mousePosition => s_Position;
-        public static int touchCount => s_Held ? 1 : 0;
         public static bool GetMouseButton(int button) => s_Held;
         public static bool GetMouseButtonDown(int button) => s_Held && !s_PrevHeld;
         public static bool GetMouseButtonUp(int button) => !s_Held && s_PrevHeld;

@@ -80,8 +80,6 @@ namespace UnityEngine
         {
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += dt;
-            Time.frameCount++;
             Input.NextFrame();
 
             foreach (Component c in pendingStart.ToArray())
@@ -146,8 +144,7 @@ namespace UnityEngine
             s_PendingScene = null;
             activeScene = "";
             Time.timeScale = 1;
-            Time.time = Time.realtimeSinceStartup = 0;
-            Time.frameCount = 0;
+            Time.time = 0;
             Random.InitState(0);
             Input.SetPointer(Vector3.zero, false);
             Input.NextFrame();

@@ -95,7 +95,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector2 m_SizeDelta = new Vector2(1, 1);
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 
         /// <summary>True when the world point lies in the rectangle sizeDelta x scale around the position.</summary>
         public bool Contains(Vector3 world)

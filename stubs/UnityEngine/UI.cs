@@ -37,7 +37,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
     }
 
@@ -58,7 +57,7 @@ namespace UnityEngine.EventSystems
 
         GameObject m_Press, m_Drag;
         bool m_Dragging;
-        Vector3 m_PressPosition, m_Last;
+        Vector3 m_PressPosition;
 
         public bool IsPointerOverGameObject() => Raycast(Input.mousePosition) != null;
 
@@ -97,8 +96,7 @@ namespace UnityEngine.EventSystems
         internal void Process()
         {
             Vector3 pos = Input.mousePosition;
-            var data = new PointerEventData { position = pos, pressPosition = m_PressPosition, delta = pos - m_Last };
-            m_Last = pos;
+            var data = new PointerEventData { position = pos, pressPosition = m_PressPosition };
             if (Input.GetMouseButtonDown(0))
             {
                 GameObject hit = Raycast(pos);

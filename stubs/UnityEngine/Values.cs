@@ -10,7 +10,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -63,14 +62,12 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
     }
 
-    /// <summary>Clock of the frame driver: scaled and unscaled time advance by the fixed step.</summary>
+    /// <summary>Clock of the frame driver: each frame adds the fixed step times timeScale.</summary>
     public static class Time
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     /// <summary>Prints to the console and keeps every line in Engine.log; errors also go to Engine.errors.</summary>
@@ -113,7 +110,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int v) ? v : defaultValue;
         public static void SetInt(string key, int value) { ints[key] = value; }
-        public static bool HasKey(string key) => ints.ContainsKey(key);
         public static void DeleteAll() { ints.Clear(); }
         public static void Save()
         {
