@@ -5,7 +5,6 @@
 // NAME is an object name or path. For Level4 the next arguments set RoleManager, as the scene
 // before it would: `Level4 Click2 3`.
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 

@@ -49,6 +49,18 @@ public class BaseView : MonoBehaviour
         return m_RestScales.TryGetValue(t, out Vector3 scale) ? scale : Vector3.one;
     }
 
+    /// <summary>
+    /// The rest scale, recorded from the current scale the first time.
+    /// </summary>
+    static Vector3 RecordRestScale(Transform t)
+    {
+        if (!m_RestScales.ContainsKey(t))
+        {
+            m_RestScales[t] = t.localScale;
+        }
+        return m_RestScales[t];
+    }
+
     static Vector3 RestPosition(Transform t)
     {
         if (!m_RestPositions.TryGetValue(t, out Vector3 position))
@@ -64,11 +76,8 @@ public class BaseView : MonoBehaviour
     public static void SetupTransform<T>(T target, bool show = false) where T : Component
     {
         Transform t = target.transform;
-        if (!m_RestScales.ContainsKey(t))
-        {
-            m_RestScales[t] = t.localScale;
-        }
-        t.localScale = show ? RestScale(t) : Vector3.zero;
+        Vector3 rest = RecordRestScale(t);
+        t.localScale = show ? rest : Vector3.zero;
     }
 
     /// <summary>
@@ -77,10 +86,7 @@ public class BaseView : MonoBehaviour
     public static void SetupJumpTransform<T>(T target, bool show = false) where T : Component
     {
         Transform t = target.transform;
-        if (!m_RestScales.ContainsKey(t))
-        {
-            m_RestScales[t] = t.localScale;
-        }
+        RecordRestScale(t);
         Vector3 rest = RestPosition(t);
         t.localPosition = show ? rest : rest + Vector3.down * OffScreen;
     }
@@ -113,10 +119,7 @@ public class BaseView : MonoBehaviour
     public static Tween HideTransform<T>(T target, Action callback = null, bool sound = false, bool deactivate = false) where T : Component
     {
         Transform t = target.transform;
-        if (!m_RestScales.ContainsKey(t))
-        {
-            m_RestScales[t] = t.localScale;
-        }
+        RecordRestScale(t);
         if (sound)
         {
             AudioManager.Instance.PlaySoundEffect("UI/hide");

@@ -26,6 +26,7 @@ public class CollisionTriggerTool : MonoBehaviour
     [SerializeField]
     int m_TotalColliderCount;
     bool m_Dragging;
+    BasePopUp m_Popup;
 
     public int targetColliderCount { get { return m_Targets.Count; } }
     public int totalColliderCount { get { return m_TotalColliderCount; } }
@@ -34,6 +35,7 @@ public class CollisionTriggerTool : MonoBehaviour
     void Awake()
     {
         drager = GetComponent<UGUIDrag>();
+        m_Popup = GetComponentInParent<BasePopUp>();
         if (string.IsNullOrEmpty(messageName))
         {
             messageName = "Tool" + name.Replace("Tool", "");
@@ -56,15 +58,14 @@ public class CollisionTriggerTool : MonoBehaviour
     {
         get
         {
-            BasePopUp popup = GetComponentInParent<BasePopUp>();
-            return popup ? popup.gameObject : GamePageManager.gamePageInstance.baseGameViewController.gameObject;
+            return m_Popup ? m_Popup.gameObject : GamePageManager.gamePageInstance.baseGameViewController.gameObject;
         }
     }
 
     void OnDragStart(UGUIDrag drag)
     {
         m_Dragging = true;
-        if (!GetComponentInParent<BasePopUp>())
+        if (!m_Popup)
         {
             GamePageManager.gamePageInstance.baseGameUIController.HideHandTip();
         }

@@ -43,9 +43,8 @@ public static partial class Scenes
     static void Level2()
     {
         Level2.LevelPageManager page = Obj<Level2.LevelPageManager>("PageManager");
-        GameObject view = Obj("GameView");
-        view.AddComponent<SpriteLayerInputManager>();
-        Level2.GameViewController game = view.AddComponent<Level2.GameViewController>();
+        Level2.GameViewController game = GameView<Level2.GameViewController>();
+        GameObject view = game.gameObject;
         Armature main = game.mainArmature = Armature("mainArmature", view.transform, 0f, 0f, "glue_in");
         Obj("bowl_front", Obj("bone", Obj("root", main.transform).transform).transform);
         Obj<ParticleSystem>("machineParticle", main.transform);

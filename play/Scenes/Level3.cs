@@ -33,9 +33,8 @@ public static partial class Scenes
     static void Level3()
     {
         Level3.LevelPageManager page = Obj<Level3.LevelPageManager>("PageManager");
-        GameObject view = Obj("GameView");
-        view.AddComponent<SpriteLayerInputManager>();
-        Level3.GameViewController game = view.AddComponent<Level3.GameViewController>();
+        Level3.GameViewController game = GameView<Level3.GameViewController>();
+        GameObject view = game.gameObject;
         game.bg = Obj("bg", view.transform).transform;
         game.firstView = Obj("firstView", view.transform).transform;
         Armature main = game.mainArmature = Armature("mainArmature", game.firstView);

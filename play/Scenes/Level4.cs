@@ -27,9 +27,8 @@ public static partial class Scenes
     static void Level4()
     {
         Level4.LevelPageManager page = Obj<Level4.LevelPageManager>("PageManager");
-        GameObject view = Obj("GameView");
-        view.AddComponent<SpriteLayerInputManager>();
-        Level4.GameViewController game = view.AddComponent<Level4.GameViewController>();
+        Level4.GameViewController game = GameView<Level4.GameViewController>();
+        GameObject view = game.gameObject;
         DisplaySpriteFrames bg = Obj<DisplaySpriteFrames>("bg", view.transform);
         bg.gameObject.AddComponent<SpriteRenderer>();
         bg.displaySpriteList = new[] { new Sprite { name = "bg0" }, new Sprite { name = "bg1" } };

@@ -24,9 +24,8 @@ public static partial class Scenes
     static void Level5()
     {
         Level5.LevelPageManager page = Obj<Level5.LevelPageManager>("PageManager");
-        GameObject view = Obj("GameView");
-        view.AddComponent<SpriteLayerInputManager>();
-        Level5.GameViewController game = view.AddComponent<Level5.GameViewController>();
+        Level5.GameViewController game = GameView<Level5.GameViewController>();
+        GameObject view = game.gameObject;
         game.container = Obj("container", view.transform).transform;
         game.bg = Obj("bg", view.transform).transform;
         game.mainArmature = Armature("mainArmature", game.container);

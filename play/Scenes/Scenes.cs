@@ -70,6 +70,14 @@ public static partial class Scenes
         return slot;
     }
 
+    /// <summary>The level's game view with the input manager that routes world touches.</summary>
+    static T GameView<T>() where T : Component
+    {
+        GameObject view = Obj("GameView");
+        view.AddComponent<SpriteLayerInputManager>();
+        return view.AddComponent<T>();
+    }
+
     public static GameObject Canvas(int sortingOrder = 0)
     {
         var go = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)) { tag = "Canvas" };

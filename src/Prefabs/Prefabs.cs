@@ -37,6 +37,17 @@ public static class Prefabs
         return go;
     }
 
+    /// <summary>
+    /// An empty UI object that groups others, at a local position.
+    /// </summary>
+    static RectTransform Group(string name, Transform parent, float x = 0f, float y = 0f)
+    {
+        var group = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        group.SetParent(parent, false);
+        group.localPosition = new Vector3(x, y, 0f);
+        return group;
+    }
+
     public static ToolIconButton Button(string name, Transform parent, float x = 0f, float y = 0f)
     {
         return UI(name, parent, 1f, 1f, x, y).AddComponent<ToolIconButton>();
@@ -60,8 +71,7 @@ public static class Prefabs
     static GameObject PresentPopup()
     {
         PresentPopupController popup = Layer<PresentPopupController>("PresentPopup", 10);
-        popup.presentsParent = new GameObject("presents", typeof(RectTransform)).transform;
-        popup.presentsParent.SetParent(popup.transform, false);
+        popup.presentsParent = Group("presents", popup.transform);
         for (int i = 0; i < 3; i++)
         {
             Button("present" + i, popup.presentsParent, (i - 1) * 2f);
@@ -81,8 +91,7 @@ public static class Prefabs
     static GameObject InteractionPopup(string name)
     {
         ChooseSlimeInteractionPopupConrtoller popup = Layer<ChooseSlimeInteractionPopupConrtoller>(name, 10);
-        popup.btnsParent = new GameObject("btnsParent", typeof(RectTransform)).transform;
-        popup.btnsParent.SetParent(popup.transform, false);
+        popup.btnsParent = Group("btnsParent", popup.transform);
         for (int i = 1; i <= 7; i++)
         {
             Button(((RoleManager.SlimeInteraction)i).ToString(), popup.btnsParent, (i - 4) * 1.5f);
@@ -96,8 +105,7 @@ public static class Prefabs
     static GameObject ChooseColorPopup()
     {
         ChooseColorPopupConrtoller popup = Layer<ChooseColorPopupConrtoller>("ChooseColorPopup", 10);
-        popup.btnsParent = (RectTransform)new GameObject("btnsParent", typeof(RectTransform)).transform;
-        popup.btnsParent.SetParent(popup.transform, false);
+        popup.btnsParent = Group("btnsParent", popup.transform);
         for (int i = 0; i < 6; i++)
         {
             ToolIconButton color = Button("color" + i, popup.btnsParent, (i - 2.5f) * 1.5f);
@@ -119,20 +127,13 @@ public static class Prefabs
     {
         JigsawSecondPopController popup = Layer<JigsawSecondPopController>("JigsawSecondPopup", 10);
         Transform root = popup.transform;
-        popup.topPartsPoints = new GameObject("topPartsPoints", typeof(RectTransform)).transform;
-        popup.topPartsPoints.SetParent(root, false);
-        popup.topPartsPoints.localPosition = new Vector3(0f, 2f, 0f);
-        popup.bottomPartsPoints = new GameObject("bottomPartsPoints", typeof(RectTransform)).transform;
-        popup.bottomPartsPoints.SetParent(root, false);
-        popup.bottomPartsPoints.localPosition = new Vector3(0f, -2f, 0f);
-        popup.topParts = new GameObject("topParts", typeof(RectTransform)).transform;
-        popup.topParts.SetParent(root, false);
-        popup.topParts.localPosition = new Vector3(0f, 2f, 0f);
+        popup.topPartsPoints = Group("topPartsPoints", root, 0f, 2f);
+        popup.bottomPartsPoints = Group("bottomPartsPoints", root, 0f, -2f);
+        popup.topParts = Group("topParts", root, 0f, 2f);
         for (int i = 1; i <= 3; i++)
         {
             float x = (i - 2) * 2f;
-            new GameObject("point" + i, typeof(RectTransform)).transform.SetParent(popup.topPartsPoints, false);
-            popup.topPartsPoints.GetChild(i - 1).localPosition = new Vector3(x, 0f, 0f);
+            Group("point" + i, popup.topPartsPoints, x);
             GameObject slot = new GameObject(i.ToString(), typeof(RectTransform), typeof(CircleCollider2D));
             slot.transform.SetParent(popup.bottomPartsPoints, false);
             slot.transform.localPosition = new Vector3(x, 0f, 0f);

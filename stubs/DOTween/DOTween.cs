@@ -104,7 +104,11 @@ namespace DG.Tweening
     {
         static readonly List<Tween> s_Tweens = new List<Tween>();
 
-        static DOTween() { Engine.reset += () => s_Tweens.Clear(); }
+        static DOTween()
+        {
+            Engine.reset += () => s_Tweens.Clear();
+            Engine.tweenUpdate += Update;
+        }
 
         static void Update(float dt)
         {
@@ -124,13 +128,15 @@ namespace DG.Tweening
             T start = default, to = default;
             tween.begin = () => { start = get(); to = endFrom(start, tween.relative); };
             tween.apply = t => set(lerp(start, to, t));
-            Engine.AddTweenUpdate(Update);
             s_Tweens.Add(tween);
             return tween;
         }
 
+        internal static Tweener Float(object target, Func<float> get, Action<float> set, float end, float duration) =>
+            Make(target, get, set, duration, (s, rel) => rel ? s + end : end, (a, b, t) => a + (b - a) * t);
+
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            Make(null, () => getter(), v => setter(v), duration, (s, rel) => rel ? s + endValue : endValue, (a, b, t) => a + (b - a) * t);
+            Float(null, () => getter(), v => setter(v), endValue, duration);
 
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
             Make(null, () => getter(), v => setter(v), duration, (s, rel) => rel ? s + endValue : endValue, Color.LerpUnclamped);
@@ -201,13 +207,13 @@ namespace DG.Tweening
                 (s, e, k) => Vector3.LerpUnclamped(s, e, k) + Vector3.up * (jumpPower * MathF.Abs(MathF.Sin(MathF.PI * numJumps * k)))).SetEase(Ease.Linear);
 
         public static Tweener DOFade(this Graphic g, float end, float duration) =>
-            DOTween.Make(g, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), duration, (s, rel) => rel ? s + end : end, (a, b, k) => a + (b - a) * k);
+            DOTween.Float(g, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), end, duration);
 
         public static Tweener DOFade(this SpriteRenderer r, float end, float duration) =>
-            DOTween.Make(r, () => r.color.a, a => r.color = new Color(r.color.r, r.color.g, r.color.b, a), duration, (s, rel) => rel ? s + end : end, (a, b, k) => a + (b - a) * k);
+            DOTween.Float(r, () => r.color.a, a => r.color = new Color(r.color.r, r.color.g, r.color.b, a), end, duration);
 
         public static Tweener DOFloat(this Material m, float end, string property, float duration) =>
-            DOTween.Make(m, () => m.GetFloat(property), v => m.SetFloat(property, v), duration, (s, rel) => rel ? s + end : end, (a, b, k) => a + (b - a) * k);
+            DOTween.Float(m, () => m.GetFloat(property), v => m.SetFloat(property, v), end, duration);
 
         /// <summary>Ends the target's tweens; with complete they jump to their end first.</summary>
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);

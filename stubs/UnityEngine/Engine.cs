@@ -38,8 +38,6 @@ namespace UnityEngine
             if (echo) Console.WriteLine($"[{Time.time,6:0.00}] {line}");
         }
 
-        internal static void AddTweenUpdate(Action<float> update) { tweenUpdate -= update; tweenUpdate += update; }
-
         public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
 
         /// <summary>Loads at the end of the current frame, as Unity does; an unknown name is reported.</summary>

@@ -80,13 +80,8 @@ namespace UnityEngine
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
+            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, Engine.assetDepth > 0)
         {
-            m_Name = name;
-            m_IsAsset = Engine.assetDepth > 0;
-            Transform t = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
-            t.gameObject = this;
-            m_Components.Add(t);
-            transform = t;
             if (!m_IsAsset) Engine.roots.Add(this);
             foreach (Type type in components)
                 if (type != typeof(RectTransform)) AddComponent(type);
