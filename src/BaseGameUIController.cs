@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Base of a level's UI: its drag tools (hidden below the screen until shown), the hand tips,
+/// Base of a level's UI: its drag tools (each level sets up how they hide), the hand tips,
 /// the next-step button, the progress indicator and second popups.
 /// </summary>
 public class BaseGameUIController : BaseView
@@ -22,10 +22,6 @@ public class BaseGameUIController : BaseView
     protected virtual void Awake()
     {
         tools = GetComponentsInChildren<UGUIDrag>(true);
-        foreach (UGUIDrag tool in tools)
-        {
-            SetupJumpTransform(tool, false);
-        }
         if (btnNextStep)
         {
             SetupTransform(btnNextStep, false);

@@ -19,7 +19,7 @@ public class Level2Tests : GameTest
         ToColours();
         Run("tap 3ColorTool", "wait 0.5", "tap btnNextStep", "wait 1.5", "drag 3ColorTool ColorTarget", "wait 5",
             "tap startworkMachineBtn", "wait 2.5", "drag EyeWaterTool EyeWaterTarget", "wait 6", "drag OilTool OilTarget", "wait 7",
-            "drag PowderTool PowderTarget", "wait 8", "drag WaterTool BowlWaterTarget", "wait 8",
+            "drag 6,-0.5 PowderTarget", "wait 8", "drag WaterTool BowlWaterTarget", "wait 8",
             "drag StirSpoonTool SpoonTarget 8", "wait 3", "drag BowlPourTool MixLastTarget", "wait 5", "tap startworkMachineBtn", "wait 3");
         string[] steps = { "anim: GlueToolArmature 3_glue_in", "anim: ShaveFoamToolArmature 3_foam_p", "anim: mainArmature 2_cloes",
             "anim: mainArmature 3_mix1", "anim: 3ColorToolArmature 3_pour", "anim: mainArmature 4_mix1",
