@@ -1,6 +1,6 @@
 // What the start does for a user: finds scene objects by name or path, taps and drags the
-// pointer, calls methods and sets fields on scene components, shows a popup, prints the tree.
-// It reaches scene objects only.
+// pointer, calls methods and sets fields on the scene components a caller or the inspector
+// would reach, shows a popup, prints the tree. It reaches scene objects only.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -98,12 +98,29 @@ public static class Host
         return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
+    /// <summary>The components whose own public members call and set reach, as their callers or
+    /// the editor's inspector would: Level4's interaction hands and input manager, the edit-mode
+    /// helpers, the stories and the ad network. Property reads reach any component.</summary>
+    static readonly Type[] s_Reachable =
+    {
+        typeof(SlimeSquish), typeof(SlimePress), typeof(SlimeSticky), typeof(SpriteLayerInputManager),
+        typeof(ImageLoadSetting), typeof(SlimeTransfer), typeof(LevelStoryBase), typeof(Plugins.AdsPlugin),
+    };
+
+    static void Reach(MemberInfo member)
+    {
+        bool read = member is MethodInfo m && m.IsSpecialName && m.Name.StartsWith("get_");
+        if (!read && !s_Reachable.Any(t => t.IsAssignableFrom(member.DeclaringType)))
+            throw new InvalidOperationException("the start does not reach " + member.DeclaringType.Name + "." + member.Name);
+    }
+
     public static object Call(string objectName, string typeName, string methodName, string[] args)
     {
         Component c = Component(objectName, typeName);
-        MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .FirstOrDefault(x => x.Name == methodName && !x.IsGenericMethodDefinition && x.GetParameters().Length == args.Length);
-        if (m == null) throw new ArgumentException(typeName + " has no " + methodName + " taking " + args.Length + " arguments");
+        if (m == null) throw new ArgumentException(typeName + " has no public " + methodName + " taking " + args.Length + " arguments");
+        Reach(m);
         object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
         object result = m.Invoke(c, values);
         if (result is System.Collections.IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
@@ -113,12 +130,13 @@ public static class Host
     public static void Set(string objectName, string typeName, string memberName, string value)
     {
         Component c = Component(objectName, typeName);
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
         FieldInfo f = c.GetType().GetField(memberName, flags);
-        if (f != null) { f.SetValue(c, Convert(value, f.FieldType)); return; }
-        PropertyInfo p = c.GetType().GetProperty(memberName, flags);
-        if (p == null) throw new ArgumentException(typeName + " has no " + memberName);
-        p.SetValue(c, Convert(value, p.PropertyType));
+        if (f != null) { Reach(f); f.SetValue(c, Convert(value, f.FieldType)); return; }
+        MethodInfo setter = c.GetType().GetProperty(memberName, flags)?.GetSetMethod();
+        if (setter == null) throw new ArgumentException(typeName + " has no public " + memberName);
+        Reach(setter);
+        setter.Invoke(c, new[] { Convert(value, setter.GetParameters()[0].ParameterType) });
     }
 
     /// <summary>Shows a popup by its type and prefab name, as BasePopUp.Show does for the game.</summary>

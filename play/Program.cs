@@ -2,6 +2,7 @@
 // it on the engine stand-in's fixed-step clock, driven by commands read from standard input:
 //   wait S | tap NAME | drag NAME TARGET [HOLD_S] | call NAME COMPONENT METHOD [ARGS]
 //   set NAME COMPONENT FIELD VALUE | popup TYPE PREFAB | tree [NAME] | quit
+// (call and set reach only public members of the components Host names, and property reads).
 // NAME is an object name or path. For Level4 the next arguments set RoleManager, as the scene
 // before it would: `Level4 Click2 3`.
 using System;
