@@ -42,7 +42,7 @@ public static partial class Scenes
     {
         Obj<Level6.FinishPageManager>("PageManager");
         GameObject canvas = LevelCanvas<FinishUIController>();
-        FinishGameViewController game = Obj<FinishGameViewController>("GameView");
+        FinishGameViewController game = GameView<FinishGameViewController>();
         game.story = Story<Level6.LevelStartStory>("LevelStartStory", game.transform, true);
         game.nextSummary = Prefabs.UI("summary", canvas.transform, 6f, 4f).AddComponent<SummaryDisplayUI>();
         game.nextSummary.btnSkip = Prefabs.Button("btnSkip", game.nextSummary.transform, 2.5f, -1.5f);

@@ -27,6 +27,8 @@ public class StoryTests : GameTest
         Load("Level6");
         Run("wait 1");
         Assert.Equal(1f, Get<SkeletonAnimation>("skeleton").timeScale);
+        Run("tap figure");
+        Assert.True(Logged("story touch: figure"));
         Run("wait 4");
         Assert.True(Index("spine: skeleton talk") < Index("spine: skeleton 39"));
         Assert.True(Host.Find("summary").activeSelf);
