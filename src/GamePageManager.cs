@@ -213,12 +213,12 @@ public abstract class GamePageManager : BasePageManager
         }
         if (m_randCount == 0)
         {
-            // Picks an index different from the last one; with only one sound this loop never
-            // ends, and with none Range returns 0 and the lookup throws.
+            // Picks an index different from the last one while there are several sounds; with
+            // none Range returns 0 and the lookup throws.
             while (true)
             {
                 int index = UnityEngine.Random.Range(0, sounds.Length);
-                if (m_soundIndex != index)
+                if (m_soundIndex != index || sounds.Length <= 1)
                 {
                     m_soundIndex = index;
                     break;
@@ -250,7 +250,7 @@ public abstract class GamePageManager : BasePageManager
         while (true)
         {
             int index = UnityEngine.Random.Range(0, sounds.Length);
-            if (m_soundIndex != index)
+            if (m_soundIndex != index || sounds.Length <= 1)
             {
                 m_soundIndex = index;
                 break;

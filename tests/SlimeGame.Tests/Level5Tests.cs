@@ -85,6 +85,12 @@ public class Level5Tests : GameTest
         page.PlayAudio("story");
         page.PlayRandomSound();
         Assert.Equal(3, Engine.log.Count(l => l.StartsWith("sound: Vo/")));
+        page.SetSounds(new[] { "Vo/nice" });
+        Run("wait 1.1");
+        page.PlayRandomSoundImmediately();
+        Run("wait 1.1");
+        page.PlayRandomSoundImmediately();
+        Assert.Equal(5, Engine.log.Count(l => l.StartsWith("sound: Vo/")));
     }
 
     [Fact]
