@@ -82,9 +82,9 @@ public class SlimeSlice : MonoBehaviour
             {
                 if (c.name.Contains("bone"))
                 {
-                    // Bones are moved in world space straight to the pointer; z takes the camera
-                    // conversion's value.
-                    c.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    // Bones are moved in world space straight to the pointer and keep their own z.
+                    Vector3 pointer = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    c.transform.position = new Vector3(pointer.x, pointer.y, c.transform.position.z);
                 }
             }
         }
