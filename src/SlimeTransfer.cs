@@ -121,6 +121,15 @@ public class SlimeTransfer : MonoBehaviour
 				component10.enabled = false;
 			}
 		}
+		for (int j = 0; j < transform2.childCount; j++)
+		{
+			SpriteRenderer component11 = transform2.GetChild(j).GetComponent<SpriteRenderer>();
+			SpriteRenderer component12 = transform4.GetChild(j).GetComponent<SpriteRenderer>();
+			if (component11 && component12)
+			{
+				component12.sprite = component11.sprite;
+			}
+		}
 		Debug.Log("完成！");
 	}
 

@@ -20,7 +20,8 @@ public static partial class Scenes
             bone.AddComponent<SpringJoint2D>().distance = 0.5f + i;
             bone.AddComponent<DistanceJoint2D>().distance = 0.25f;
         }
-        Slot(rig, "slime", 2);
+        foreach (SpriteRenderer display in Slot(rig, "slime", 2).GetComponentsInChildren<SpriteRenderer>(true))
+            display.sprite = new Sprite { name = name + "_" + display.name };
         return rig;
     }
 

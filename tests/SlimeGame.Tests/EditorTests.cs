@@ -33,6 +33,7 @@ public class EditorTests : GameTest
         Assert.Equal(2.5f, bone.GetComponent<SpringJoint2D>().distance);
         Assert.False(bone.GetComponent<SpringJoint2D>().enabled);
         Assert.False(bone.GetComponent<DistanceJoint2D>().enabled);
+        Assert.Equal("sourceRig_slime_1", Get<SpriteRenderer>("targetRig/slots/slime/slime_1").sprite.name);
         Assert.False(Get<SlimeTransfer>("SlimeTransfer").start);
         Assert.True(Logged("root节点数目不一致！"));
         Assert.Null(Host.Find("oddRig/root/b0").GetComponent<Rigidbody2D>());
