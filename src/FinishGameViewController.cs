@@ -22,6 +22,7 @@ public class FinishGameViewController : BaseView
 			this.story.OnStoryEnd += delegate()
 			{
 				this.ShowNextSummary();
+				callBack();
 			};
 		}));
 	}

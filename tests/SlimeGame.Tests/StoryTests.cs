@@ -34,6 +34,7 @@ public class StoryTests : GameTest
         Assert.True(Host.Find("summary").activeSelf);
         Assert.Equal(0, UnlockManager.instance.GetLvCompleteCount());
         Run(skip ? "tap btnSkip" : "wait 3");
+        if (!skip) Assert.Equal(-60f, Host.Position("btnHome").y, 2);
         Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
         Assert.NotNull(GameObject.Find("BlockLayer2(Clone)"));
         Run("wait 1.5");
