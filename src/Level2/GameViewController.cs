@@ -856,9 +856,9 @@ namespace Level2
             // value unchanged.
             float progress = fadeSlot.color.a / 1f;
             Messenger.DispatchEvent("event_set_progress_indicator_progress", tool.name, progress); 
-            // Plays a sound only when the progress lands exactly on a multiple of 20 percent. For
-            // example, alpha 0.4 gives 40, and 40 % 20 is 0.
-            if (progress * 100 % 20 == 0)
+            // Plays a sound only when the progress lands on a multiple of 20 percent, rounded to
+            // two places. For example, alpha 0.4 gives 40, and 40 % 20 is 0.
+            if (Math.Round(progress * 100, 2) % 20 == 0)
                 LevelPageManager.Instance.PlayRandomSoundImmediately();
 
         }
