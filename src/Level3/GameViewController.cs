@@ -204,8 +204,8 @@ namespace Level3
 
 			pourConfig.pourLoopSoundName = "add_glue";
 
-			toolArmature.PlayAnimation("3_pour");
 			pourConfig.pourStartCallBack += delegate {
+				toolArmature.PlayAnimation("3_pour");
 				pourWaveMat.SetFloat("_Amplitude", 0.004f);
 				pourWaveMat.SetFloat("_Speed", 20);
 			};
