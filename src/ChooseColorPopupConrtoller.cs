@@ -45,6 +45,8 @@ public class ChooseColorPopupConrtoller : BasePopUp
         Debug.Log(btn.name);
         int index = btn.transform.GetSiblingIndex();
         nowClickIndex = index;
+        if (OnColorClick != null)
+            OnColorClick(index);
 
         // Input stays blocked until OnClose removes the layer.
         BlockLayer.Show("BlockLayer2");
