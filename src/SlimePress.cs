@@ -78,6 +78,8 @@ public class SlimePress : MonoBehaviour
 
     private void OnMove(SpriteLayerInputManager.TouchEvent e)
     {
+        if (!_touchEnable)
+            return;
         Vector3 clickPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // Repeats only once the cooldown has gone below zero.
         if(_moveCheckDeltaTime < 0)
