@@ -25,109 +25,109 @@ public class SlimeTransfer : MonoBehaviour
 	private void StartTransfer()
 	{
 		// Find returns null when a path is absent, so both models need "root" and "slots/slime".
-		Transform transform = this.source.transform.Find("root");
-		Transform transform2 = this.source.transform.Find("slots/slime");
-		Transform transform3 = this.target.transform.Find("root");
-		Transform transform4 = this.target.transform.Find("slots/slime");
+		Transform sourceRoot = this.source.transform.Find("root");
+		Transform sourceSlime = this.source.transform.Find("slots/slime");
+		Transform targetRoot = this.target.transform.Find("root");
+		Transform targetSlime = this.target.transform.Find("slots/slime");
 		// A child count mismatch stops the transfer before any component is changed.
-		if (transform.childCount != transform3.childCount)
+		if (sourceRoot.childCount != targetRoot.childCount)
 		{
 			Debug.Log("root节点数目不一致！");
 			return;
 		}
-		if (transform2.childCount != transform4.childCount)
+		if (sourceSlime.childCount != targetSlime.childCount)
 		{
 			Debug.Log("slots/slime节点数目不一致！");
 			return;
 		}
-		for (int i = 0; i < transform.childCount; i++)
+		for (int i = 0; i < sourceRoot.childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
-			Transform child2 = transform3.GetChild(i);
-			SpriteRenderer component = child.GetComponent<SpriteRenderer>();
-			Rigidbody2D component2 = child.GetComponent<Rigidbody2D>();
-			CircleCollider2D component3 = child.GetComponent<CircleCollider2D>();
-			SpringJoint2D component4 = child.GetComponent<SpringJoint2D>();
-			DistanceJoint2D component5 = child.GetComponent<DistanceJoint2D>();
-			SpriteRenderer component6 = child2.GetComponent<SpriteRenderer>();
-			Rigidbody2D component7 = child2.GetComponent<Rigidbody2D>();
-			CircleCollider2D component8 = child2.GetComponent<CircleCollider2D>();
-			SpringJoint2D component9 = child2.GetComponent<SpringJoint2D>();
-			DistanceJoint2D component10 = child2.GetComponent<DistanceJoint2D>();
+			Transform sourceChild = sourceRoot.GetChild(i);
+			Transform targetChild = targetRoot.GetChild(i);
+			SpriteRenderer sourceRenderer = sourceChild.GetComponent<SpriteRenderer>();
+			Rigidbody2D sourceBody = sourceChild.GetComponent<Rigidbody2D>();
+			CircleCollider2D sourceCollider = sourceChild.GetComponent<CircleCollider2D>();
+			SpringJoint2D sourceSpringJoint = sourceChild.GetComponent<SpringJoint2D>();
+			DistanceJoint2D sourceDistanceJoint = sourceChild.GetComponent<DistanceJoint2D>();
+			SpriteRenderer targetRenderer = targetChild.GetComponent<SpriteRenderer>();
+			Rigidbody2D targetBody = targetChild.GetComponent<Rigidbody2D>();
+			CircleCollider2D targetCollider = targetChild.GetComponent<CircleCollider2D>();
+			SpringJoint2D targetSpringJoint = targetChild.GetComponent<SpringJoint2D>();
+			DistanceJoint2D targetDistanceJoint = targetChild.GetComponent<DistanceJoint2D>();
 			// A missing component on the target is added only when the source child has that
 			// component.
-			if (!component6 && component)
+			if (!targetRenderer && sourceRenderer)
 			{
-				component6 = child2.gameObject.AddComponent<SpriteRenderer>();
+				targetRenderer = targetChild.gameObject.AddComponent<SpriteRenderer>();
 			}
-			if (!component7 && component2)
+			if (!targetBody && sourceBody)
 			{
-				component7 = child2.gameObject.AddComponent<Rigidbody2D>();
+				targetBody = targetChild.gameObject.AddComponent<Rigidbody2D>();
 			}
-			if (!component8 && component3)
+			if (!targetCollider && sourceCollider)
 			{
-				component8 = child2.gameObject.AddComponent<CircleCollider2D>();
+				targetCollider = targetChild.gameObject.AddComponent<CircleCollider2D>();
 			}
-			if (!component9 && component4)
+			if (!targetSpringJoint && sourceSpringJoint)
 			{
-				component9 = child2.gameObject.AddComponent<SpringJoint2D>();
+				targetSpringJoint = targetChild.gameObject.AddComponent<SpringJoint2D>();
 			}
-			if (!component10 && component5)
+			if (!targetDistanceJoint && sourceDistanceJoint)
 			{
-				component10 = child2.gameObject.AddComponent<DistanceJoint2D>();
+				targetDistanceJoint = targetChild.gameObject.AddComponent<DistanceJoint2D>();
 			}
 			// Target children are renamed to match the source names.
-			child2.name = child.name;
-			if (component && component6)
+			targetChild.name = sourceChild.name;
+			if (sourceRenderer && targetRenderer)
 			{
-				component6.sortingLayerName = component.sortingLayerName;
-				component6.sortingOrder = component.sortingOrder;
-				component6.sprite = component.sprite;
-				component6.color = component.color;
+				targetRenderer.sortingLayerName = sourceRenderer.sortingLayerName;
+				targetRenderer.sortingOrder = sourceRenderer.sortingOrder;
+				targetRenderer.sprite = sourceRenderer.sprite;
+				targetRenderer.color = sourceRenderer.color;
 			}
-			if (component2 && component7)
+			if (sourceBody && targetBody)
 			{
-				component7.bodyType = component2.bodyType;
-				component7.mass = component2.mass;
-				component7.gravityScale = component2.gravityScale;
+				targetBody.bodyType = sourceBody.bodyType;
+				targetBody.mass = sourceBody.mass;
+				targetBody.gravityScale = sourceBody.gravityScale;
 			}
-			if (component3 && component8)
+			if (sourceCollider && targetCollider)
 			{
-				component8.isTrigger = component3.isTrigger;
-				component8.offset = component3.offset;
-				component8.radius = component3.radius;
+				targetCollider.isTrigger = sourceCollider.isTrigger;
+				targetCollider.offset = sourceCollider.offset;
+				targetCollider.radius = sourceCollider.radius;
 			}
-			if (component4 && component9)
+			if (sourceSpringJoint && targetSpringJoint)
 			{
-				component9.autoConfigureConnectedAnchor = component4.autoConfigureConnectedAnchor;
+				targetSpringJoint.autoConfigureConnectedAnchor = sourceSpringJoint.autoConfigureConnectedAnchor;
 				// connectedBody is copied as a reference, so target joints point at bodies in the
 				// source model unless they are reassigned.
-				component9.connectedBody = component4.connectedBody;
-				component9.anchor = component4.anchor;
-				component9.connectedAnchor = component4.connectedAnchor;
-				component9.autoConfigureDistance = component4.autoConfigureDistance;
-				component9.distance = component4.distance;
+				targetSpringJoint.connectedBody = sourceSpringJoint.connectedBody;
+				targetSpringJoint.anchor = sourceSpringJoint.anchor;
+				targetSpringJoint.connectedAnchor = sourceSpringJoint.connectedAnchor;
+				targetSpringJoint.autoConfigureDistance = sourceSpringJoint.autoConfigureDistance;
+				targetSpringJoint.distance = sourceSpringJoint.distance;
 				// Copied joints are left disabled whatever the source joint's state.
-				component9.enabled = false;
+				targetSpringJoint.enabled = false;
 			}
-			if (component5 && component10)
+			if (sourceDistanceJoint && targetDistanceJoint)
 			{
-				component10.autoConfigureConnectedAnchor = component5.autoConfigureConnectedAnchor;
-				component10.connectedBody = component5.connectedBody;
-				component10.anchor = component5.anchor;
-				component10.connectedAnchor = component5.connectedAnchor;
-				component10.autoConfigureDistance = component5.autoConfigureDistance;
-				component10.distance = component5.distance;
-				component10.enabled = false;
+				targetDistanceJoint.autoConfigureConnectedAnchor = sourceDistanceJoint.autoConfigureConnectedAnchor;
+				targetDistanceJoint.connectedBody = sourceDistanceJoint.connectedBody;
+				targetDistanceJoint.anchor = sourceDistanceJoint.anchor;
+				targetDistanceJoint.connectedAnchor = sourceDistanceJoint.connectedAnchor;
+				targetDistanceJoint.autoConfigureDistance = sourceDistanceJoint.autoConfigureDistance;
+				targetDistanceJoint.distance = sourceDistanceJoint.distance;
+				targetDistanceJoint.enabled = false;
 			}
 		}
-		for (int j = 0; j < transform2.childCount; j++)
+		for (int j = 0; j < sourceSlime.childCount; j++)
 		{
-			SpriteRenderer component11 = transform2.GetChild(j).GetComponent<SpriteRenderer>();
-			SpriteRenderer component12 = transform4.GetChild(j).GetComponent<SpriteRenderer>();
-			if (component11 && component12)
+			SpriteRenderer sourceSlimeRenderer = sourceSlime.GetChild(j).GetComponent<SpriteRenderer>();
+			SpriteRenderer targetSlimeRenderer = targetSlime.GetChild(j).GetComponent<SpriteRenderer>();
+			if (sourceSlimeRenderer && targetSlimeRenderer)
 			{
-				component12.sprite = component11.sprite;
+				targetSlimeRenderer.sprite = sourceSlimeRenderer.sprite;
 			}
 		}
 		Debug.Log("完成！");
