@@ -39,8 +39,7 @@ namespace Level2
         protected override int GetLevelIndex()
         {
             string levelNamespace = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Namespace;
-            int index = int.Parse(levelNamespace.Substring(levelNamespace.Length - 1, 1));
-            return index;
+            return int.Parse(levelNamespace.Substring(levelNamespace.Length - 1, 1));
         }
 
         protected override void PreLoadComplete()

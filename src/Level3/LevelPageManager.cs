@@ -35,9 +35,8 @@ namespace Level3
 		{
 			// The level index comes from the last character of the namespace, so "Level3" gives 3.
 			// Only one digit is read, so a namespace like "Level12" would give 2.
-			string s = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Namespace;
-			int n = int.Parse(s.Substring(s.Length - 1, 1));
-			return n;
+			string levelNamespace = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Namespace;
+			return int.Parse(levelNamespace.Substring(levelNamespace.Length - 1, 1));
 		}
 
 		protected override void PreLoadComplete ()

@@ -26,9 +26,8 @@ namespace Level4 {
 
 		protected override int GetLevelIndex()
 		{
-			string s = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Namespace;
-			int n = int.Parse(s.Substring(s.Length - 1, 1));
-			return n;
+			string levelNamespace = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Namespace;
+			return int.Parse(levelNamespace.Substring(levelNamespace.Length - 1, 1));
 		}
 
 		protected override void PreLoadComplete ()
