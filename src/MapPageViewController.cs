@@ -101,13 +101,13 @@ public class MapPageViewController : MonoBehaviour
 	private void OnEnable()
 	{
 		// Added on enable and removed on disable so unlock messages reach only an active map.
-		Messenger.AddListener("event_unlock_content", new Action(this.UnlockToolsAndDecoras));
+		Messenger.AddListener("event_unlock_content", this.UnlockToolsAndDecoras);
 		this.SetBlur(2048);
 	}
 
 	private void OnDisable()
 	{
-		Messenger.RemoveListener("event_unlock_content", new Action(this.UnlockToolsAndDecoras));
+		Messenger.RemoveListener("event_unlock_content", this.UnlockToolsAndDecoras);
 		this.SetBlur(2048);
 	}
 

@@ -35,7 +35,7 @@ public class MapUIController : MonoBehaviour
 		int audio = PlayerPrefs.GetInt("audio", 1);
 		this.btnSound.GetComponent<Toggle>().isOn = (audio == 0);
 		// The listener is added each time ShowUI runs, so repeated calls would stack handlers.
-		this.btnSound.GetComponent<Toggle>().onValueChanged.AddListener(new UnityAction<bool>(this.OnAudioChange));
+		this.btnSound.GetComponent<Toggle>().onValueChanged.AddListener(this.OnAudioChange);
 		yield break;
 	}
 
@@ -45,7 +45,7 @@ public class MapUIController : MonoBehaviour
 		this.btnSound.GetComponent<Toggle>().isOn = flag;
 		// A checked toggle saves 0 and sets volume 0, keeping the inverted mapping used at load.
 		PlayerPrefs.SetInt("audio", (!flag) ? 1 : 0);
-		AudioListener.volume = (float)((!flag) ? 1 : 0);
+		AudioListener.volume = (!flag) ? 1 : 0;
 		PlayerPrefs.Save();
 	}
 

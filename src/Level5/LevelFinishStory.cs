@@ -19,7 +19,7 @@ namespace Level5
 		{
 			base.StartStory();
 			// Animation starts 0.2 s after the base story setup.
-			base.StartCoroutine(base.DelayCall(0.2f, new Action(this.StartAnimation)));
+			base.StartCoroutine(base.DelayCall(0.2f, this.StartAnimation));
 		}
 
 		protected override void ReadData()

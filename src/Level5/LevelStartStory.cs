@@ -18,7 +18,7 @@ namespace Level5
 		public override void StartStory()
 		{
 			base.StartStory();
-			base.StartCoroutine(base.DelayCall(0.2f, new Action(this.StartAnimation)));
+			base.StartCoroutine(base.DelayCall(0.2f, this.StartAnimation));
 		}
 
 		protected override void ReadData()
