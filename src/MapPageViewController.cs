@@ -64,8 +64,7 @@ public class MapPageViewController : MonoBehaviour
 		this.clickParticle.transform.position = btn.transform.position;
 		this.clickParticle.Play();
 		AudioManager.Instance.PlaySoundEffect("choose", 1f, 0f);
-		int siblingIndex = btn.transform.GetSiblingIndex();
-		this.m_NextLv = siblingIndex;
+		this.m_NextLv = btn.transform.GetSiblingIndex();
 		// Input stays blocked for the 1.5 s effect delay; LoadNextLv clears it.
 		BlockLayer.Show("BlockLayer2");
 		base.StartCoroutine(this.DelayCallBack(1.5f, delegate()

@@ -11,10 +11,10 @@ public class MapUIController : MonoBehaviour
 	{
 		// Each button captures its own local, so every listener passes the button that was
 		// clicked.
-		ToolIconButton[] componentsInChildren = this.chooseBtnParent.GetComponentsInChildren<ToolIconButton>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		ToolIconButton[] chooseButtons = this.chooseBtnParent.GetComponentsInChildren<ToolIconButton>();
+		for (int i = 0; i < chooseButtons.Length; i++)
 		{
-			ToolIconButton btn = componentsInChildren[i];
+			ToolIconButton btn = chooseButtons[i];
 			btn.onClickEvent.AddListener(delegate()
 			{
 				MapPageManager.Instance.viewController.OnSlimeClick(btn);
@@ -39,13 +39,13 @@ public class MapUIController : MonoBehaviour
 		yield break;
 	}
 
-	private void OnAudioChange(bool flag)
+	private void OnAudioChange(bool isOn)
 	{
 		AudioManager.Instance.PlaySoundEffect("UI/button_common", 1f, 0f);
-		this.btnSound.GetComponent<Toggle>().isOn = flag;
+		this.btnSound.GetComponent<Toggle>().isOn = isOn;
 		// A checked toggle saves 0 and sets volume 0, keeping the inverted mapping used at load.
-		PlayerPrefs.SetInt("audio", (!flag) ? 1 : 0);
-		AudioListener.volume = (!flag) ? 1 : 0;
+		PlayerPrefs.SetInt("audio", (!isOn) ? 1 : 0);
+		AudioListener.volume = (!isOn) ? 1 : 0;
 		PlayerPrefs.Save();
 	}
 
