@@ -26,7 +26,6 @@ public class MapPageViewController : MonoBehaviour
 			BlockLayer.Remove(0f);
 		}, 0f);
 		yield return new WaitForSeconds(0.1f);
-		yield break;
 	}
 
 	private void SetBlur(int blur)
@@ -51,7 +50,6 @@ public class MapPageViewController : MonoBehaviour
 		{
 			callback();
 		}
-		yield break;
 	}
 
 	/// <summary>

@@ -36,7 +36,6 @@ public class MapUIController : MonoBehaviour
 		this.btnSound.GetComponent<Toggle>().isOn = (audio == 0);
 		// The listener is added each time ShowUI runs, so repeated calls would stack handlers.
 		this.btnSound.GetComponent<Toggle>().onValueChanged.AddListener(this.OnAudioChange);
-		yield break;
 	}
 
 	private void OnAudioChange(bool isOn)

@@ -88,7 +88,6 @@ namespace Level5
 		{
 			yield return new WaitForSeconds(0.7f);
 			this.OnGameDone();
-			yield break;
 		}
 
 		protected override void OnGameDone()

@@ -79,7 +79,6 @@ namespace Level6
 			yield return new WaitForSeconds(1f);
 			BlockLayer.Remove(0f);
 			Loading.Create("MapPage", 0f);
-			yield break;
 		}
 
 		public static FinishPageManager Instance;
