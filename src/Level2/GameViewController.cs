@@ -20,7 +20,7 @@ namespace Level2
         public SpriteTouch closeMachineBtn;
         public SpriteTouch openMachineBtn;
         public SpriteTouch startworkMachineBtn;
-        UIToolCompleteCheck nowGlitterTool;
+        UIToolCompleteCheck nowColorTool;
         int currentSelectedIndex;
 
         DisplaySpriteFrames stirSpoonDisplay;
@@ -376,11 +376,11 @@ namespace Level2
 
             // Searches two levels up so that every colour button in the panel is visited. The
             // chosen one stays and the rest are hidden.
-            var tools = nowGlitterTool.transform.parent.parent.GetComponentsInChildren<UIToolCompleteCheck>();
+            var tools = nowColorTool.transform.parent.parent.GetComponentsInChildren<UIToolCompleteCheck>();
             for (int i = 0; i < tools.Length; i++)
             {
                 var checkTool = tools[i];
-                if (nowGlitterTool == checkTool)
+                if (nowColorTool == checkTool)
                 {
 
                     // Stops the colour from acting as a click button, so it is used only by
@@ -395,7 +395,7 @@ namespace Level2
 
 
                       checkTool.touchEnable = true;
-                      LevelPageManager.Instance.uiController.ShowCollisionTriggerToolHandTip(nowGlitterTool);
+                      LevelPageManager.Instance.uiController.ShowCollisionTriggerToolHandTip(nowColorTool);
 
 
                   }).SetDelay(0.5f);
@@ -412,7 +412,7 @@ namespace Level2
 
         void OnColorClick(UIToolCompleteCheck tool)
         {
-            nowGlitterTool = tool;
+            nowColorTool = tool;
 
             // The chosen colour's parent is enlarged to 1.1 and raised by 30, while the others
             // shrink to 0.9 and return to 0. Clicking another colour moves the highlight to it.
@@ -601,10 +601,10 @@ namespace Level2
                             string nextToolName = "PowderTool";
                             // The powder tool appears with a plain show, not a jump, and its hand
                             // hint starts once it is shown.
-                            var cTool = allToolsDic[nextToolName].GetComponent<CollisionTriggerTool>();
-                            ShowTransform(cTool, () =>
+                            var powderTool = allToolsDic[nextToolName].GetComponent<CollisionTriggerTool>();
+                            ShowTransform(powderTool, () =>
                             {
-                                LevelPageManager.Instance.uiController.ShowCollisionTriggerToolHandTip(cTool);
+                                LevelPageManager.Instance.uiController.ShowCollisionTriggerToolHandTip(powderTool);
                             }, true);
                         }));
                     }, true);
@@ -648,12 +648,12 @@ namespace Level2
                 {
                     HideTransform(tool, null, true);
 
-                    var armature = allToolsDic["PowderTool"].GetComponent<CollisionTriggerTool>();
+                    var powderTool = allToolsDic["PowderTool"].GetComponent<CollisionTriggerTool>();
 
 
-                    var image = armature.GetComponent<Image>();
+                    var image = powderTool.GetComponent<Image>();
                     image.raycastTarget = true;
-                    LevelPageManager.Instance.uiController.ShowCollisionTriggerToolHandTip(armature);
+                    LevelPageManager.Instance.uiController.ShowCollisionTriggerToolHandTip(powderTool);
                 });
             }, 0.5f);
 
@@ -852,9 +852,8 @@ namespace Level2
             CommonToolLogicManager.Instance.HandleEraseSlot(secondMixArmature.GetSlot("borax_in"), null, 0.004f);
             CommonToolLogicManager.Instance.HandleEraseSlot(secondMixArmature.GetSlot("water_in"), null, 0.004f);
 
-            // The slot's alpha is used directly as the 0 to 1 progress. Dividing by 1f leaves the
-            // value unchanged.
-            float progress = fadeSlot.color.a / 1f;
+            // The slot's alpha is used directly as the 0 to 1 progress.
+            float progress = fadeSlot.color.a;
             Messenger.DispatchEvent("event_set_progress_indicator_progress", tool.name, progress); 
             // Plays a sound only when the progress lands on a multiple of 20 percent, rounded to
             // two places. For example, alpha 0.4 gives 40, and 40 % 20 is 0.
