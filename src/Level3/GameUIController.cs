@@ -38,10 +38,10 @@ namespace Level3
                         LevelPageManager.Instance.gameViewController.SendMessage("OnColorToolDropHover", colorTool);
                     });
 
-                    var smallHdTarget = item.gameObject.AddComponent<HandleTarget>();
+                    var handleTarget = item.gameObject.AddComponent<HandleTarget>();
                     // The colour tool records its parent's sibling index, so its place in the
                     // panel identifies the colour.
-                    smallHdTarget.userInteger = item.transform.parent.GetSiblingIndex();
+                    handleTarget.userInteger = item.transform.parent.GetSiblingIndex();
                 }
                 else if (item.name == "SmallSlimeTool")
                 {

@@ -33,7 +33,7 @@ namespace Level3
 
 		int pourDoneCount;
 
-		List<Slot> colorSlot = new List<Slot>();
+		List<Slot> colorSlots = new List<Slot>();
 
 		void Awake() {
 			StartCoroutine(SetupTransform());
@@ -696,7 +696,7 @@ namespace Level3
 			string boxSlotName = "box_" + decorationName;
 			Armature targetArmature = currentTarget.GetComponentInParent<Slot>().armature;
 			Slot targetDisplaySlot = targetArmature.GetSlot(boxSlotName);
-			colorSlot.Add(targetDisplaySlot);
+			colorSlots.Add(targetDisplaySlot);
 			// This combines two offsets: from the collider to the tool's trigger point, and from
 			// the trigger point to the target slot's display. The result lines the pour up over
 			// that particular slot rather than over the collider.
@@ -789,7 +789,7 @@ namespace Level3
 			boxArmatureTransform.DOKill(true);
 			boxArmatureTransform.DOShakeScale(0.5f, new Vector3(UnityEngine.Random.Range(0.1f, 0.2f), UnityEngine.Random.Range(0.2f, 0.3f), 0), 10, 90, true);
 			if (handle.userInteger == 5) {
-				foreach (Slot slot in colorSlot) {
+				foreach (Slot slot in colorSlots) {
 					// The poured colour slots are cleared as the lid opens, so only the lid's own
 					// colour children show from here on.
 					slot.color = Color.clear;
