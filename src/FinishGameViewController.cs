@@ -51,9 +51,9 @@ public class FinishGameViewController : BaseView
 
 	private void ShowMagicParticle()
 	{
-		Transform original = Resources.Load<Transform>("MagicParticle");
-		Transform transform = UnityEngine.Object.Instantiate<Transform>(original);
-		transform.gameObject.SetActive(true);
+		Transform prefab = Resources.Load<Transform>("MagicParticle");
+		Transform magicParticle = UnityEngine.Object.Instantiate<Transform>(prefab);
+		magicParticle.gameObject.SetActive(true);
 	}
 
 	public void OnGameDone()

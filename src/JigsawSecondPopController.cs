@@ -61,11 +61,12 @@ public class JigsawSecondPopController : BasePopUp
         for (int i = 0; i < topParts.childCount; i++)
         {
             Transform child = topParts.GetChild(i);
-            // Each top piece needs a bottom point of the same name, or p is null and this throws.
-            Transform p = bottomPartsPoints.Find(child.name);
-            child.DOLocalMove(p.localPosition, 2).SetEase(Ease.InOutQuart);
-            child.DOScale(p.localScale, 2);
-            child.DOLocalRotate(p.localEulerAngles, 2, RotateMode.FastBeyond360);
+            // Each top piece needs a bottom point of the same name, or bottomPoint is null and this
+            // throws.
+            Transform bottomPoint = bottomPartsPoints.Find(child.name);
+            child.DOLocalMove(bottomPoint.localPosition, 2).SetEase(Ease.InOutQuart);
+            child.DOScale(bottomPoint.localScale, 2);
+            child.DOLocalRotate(bottomPoint.localEulerAngles, 2, RotateMode.FastBeyond360);
             child.GetComponent<UGUIDrag>().enabled = false;
             m_Childs.Add(child);
         }
